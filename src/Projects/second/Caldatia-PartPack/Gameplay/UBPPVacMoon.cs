@@ -1,0 +1,181 @@
+using System;
+using UnityEngine;
+
+namespace UBPPVacMoon
+{
+	public class LunarAutoPilot : PartModule
+	{
+		[UI_Toggle (enabledText = "On", disabledText = "Off"), KSPField (isPersistant = true, guiActive = true, guiActiveEditor = true, guiName = "Pilot")]
+		public bool landerEnabled = false;
+		[KSPField(isPersistant = true, guiActive = true, guiActiveEditor = true, guiName = "Activation Altitude"),
+		 UI_FloatRange (minValue = 150f, maxValue = 12000f, stepIncrement = 50, scene=UI_Scene.All)]
+		public float actAltitude = 5000;
+
+		private void Start()
+		{
+			if(landerEnabled)
+			{
+				ActivatePilot();
+			}
+			RefreshPartWindow();
+		}
+
+		[KSPAction("Activate Pilot")]
+		public void AGActivatePilot(KSPActionParam param)
+		{
+			ActivatePilot();
+		}
+
+		[KSPAction("Deactivate Pilot")]
+		public void AGDeactivatePilot(KSPActionParam param)
+		{
+			DeactivatePilot();
+		}
+
+		[KSPAction("Toggle Pilot")]
+		public void AGTogglePilot(KSPActionParam param)
+		{
+			TogglePilot();
+		}
+		
+		public void ActivatePilot()
+		{
+			Double alt;
+			Vector3d position;
+			
+			//grab where we are
+			position = vessel.vesselTransform.position;
+			alt = vessel.mainBody.GetAltitude(position);
+			
+			if(alt < actAltitude)
+			{
+				if(!landerEnabled)
+				{
+					landerEnabled = true;
+					vessel.OnFlyByWire += new FlightInputCallback (AutoPilot);
+				}
+			}
+			RefreshPartWindow();
+		}
+		
+		public void DeactivatePilot()
+		{
+			if(landerEnabled)
+			{
+				landerEnabled = false;
+				vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+				RefreshPartWindow();
+			}
+		}
+
+		public void TogglePilot()
+		{
+			if(landerEnabled)
+			{
+				DeactivatePilot();
+			}
+			else
+			{
+				ActivatePilot();
+			}
+		}
+		
+		private void onPartDestroy()
+		{
+			vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+		}
+		
+		
+		private void onDisconnect()
+		{
+			vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+		}
+		
+		private void RefreshPartWindow()
+		{
+				Events["TogglePilot"].guiName = landerEnabled ? "Deactivate Pilot" : "Activate Pilot";
+		}
+		
+		//balancer
+		private void AutoPilot(FlightCtrlState s)
+		{
+			if(!landerEnabled)
+			{
+				return;
+			}
+			
+			
+			
+			Vector3d position; 
+			Vector3d progradeVector; 
+			Vector3d arc; 
+			Vector3d normal;
+			float atmAltitude;
+			Vector3d surgrav;
+			Vector3d nrmldir;
+			Vector3d gothisway;
+			Vector3d gothisway2;
+			Double xr; 
+			Double yr;
+			Double cbr; 
+			Double roll;
+			Double pitch;
+			float ideal;
+			float current;
+			
+			position = vessel.vesselTransform.position;	//this is the pos
+			progradeVector = vessel.mainBody.getRFrmVel(position).normalized;
+			arc = (position - vessel.mainBody.position).normalized;	//arc but we'll just use it for normal since planet may not be centereed
+			normal = Vector3d.Cross(arc, progradeVector);			//forward pntd north vector; rocket on end of arm should point there.
+			atmAltitude = vessel.GetHeightFromTerrain();
+			surgrav = FlightGlobals.getGeeForceAtPosition(position); //down.
+			nrmldir = vessel.transform.up;	//north/fwd
+			
+			gothisway = 1 * vessel.srf_velocity;
+			gothisway = -1*gothisway;
+			
+			gothisway2 = vessel.transform.InverseTransformDirection(gothisway);
+			xr = gothisway2.x;
+			yr = gothisway2.z;
+			
+			cbr = .05f * (.025f - Mathf.Sqrt((float)xr * (float)xr + (float)yr * (float)yr)) * 500d;
+			
+			if(cbr<=0)
+			{
+				cbr = .05f;
+			}
+			
+			pitch = cbr * (xr);
+			roll = -cbr * (yr);
+			
+			if(pitch < .008)
+			{
+				pitch *= 2;
+			}
+			
+			if(roll < .008)
+			{
+				roll *= 2;
+			}
+			
+			//set roll/pitch/yaw
+			s.roll = 0f;
+			s.yaw += (float)pitch*1f;
+			s.pitch += (float)roll*1f;
+
+			s.yaw = Mathf.Clamp(s.yaw, -1.57f, 1.57f);
+			s.pitch = Mathf.Clamp(s.pitch, -1.57f, 1.57f);
+			
+			ideal = (float)(3.5f + ((atmAltitude + 20f)/6.5f));
+			
+			current = (float)vessel.srf_velocity.magnitude;
+			
+			//throttling
+			
+			s.mainThrottle += (current-ideal)/current;
+			s.mainThrottle = Mathf.Clamp(s.mainThrottle, 0f, 10000);
+
+		}
+
+	}
+}
