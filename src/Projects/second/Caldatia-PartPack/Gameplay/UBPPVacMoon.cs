@@ -68,6 +68,7 @@ namespace UBPPVacMoon
 			}
 		}
 
+		[KSPEvent(guiActive = true, guiName = "Activate Pilot")]
 		public void TogglePilot()
 		{
 			if(landerEnabled)
