@@ -15,6 +15,7 @@ namespace UBPPVacMoon
 		{
 			if(landerEnabled)
 			{
+				landerEnabled = false;
 				ActivatePilot();
 			}
 			RefreshPartWindow();
