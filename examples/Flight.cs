@@ -4,7 +4,7 @@ using System;
 using UBPPVacMoon;
 using UnityEngine;
 
-var mun = new CelestialBody { Radius = 200000, gravParameter = 6.5138398e10, angularVelocity = new Vector3d(0, 0, 4.5e-5) };
+var mun = new CelestialBody { Radius = 200000 };
 FlightGlobals.currentMainBody = mun;
 var ship = new Vessel { mainBody = mun };
 void At(double alt) => ship.transform.position = new Vector3(0, (float)(mun.Radius + alt), 0);
@@ -17,7 +17,7 @@ foreach (var alt in new[] { 8000, 3000 })
 	foreach (var (name, act) in actions)
 	{
 		act();
-		Console.WriteLine($"{alt} m, {name}: pilot {pilot.landerEnabled}, button \"{pilot.Events["TogglePilot"].guiName}\", hooked {ship.OnFlyByWire != null}");
+		Console.WriteLine($"{alt} m, {name}: button \"{pilot.Events["TogglePilot"].guiName}\", hooked {ship.OnFlyByWire != null}");
 	}
 }
 pilot.AGActivatePilot(null);
@@ -44,6 +44,6 @@ foreach (var alt in new[] { 100000, 50000 })
 	while (drive.warping)
 	{
 		drive.SendMessage("Update");
-		Console.WriteLine($"Update: warping {drive.warping}, velocity up {ship.obt_velocity.y}, WarpEnergy {energy.amount}");
+		Console.WriteLine($"Update: warping {drive.warping}, velocity up {ship.obt_velocity.y}, WarpEnergy {energy.amount:F2}");
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's (Kerbal Space Program's) API: only the members that the part modules call.
+// Stand-in for Kerbal Space Program's API: the members that the part modules call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,16 +25,20 @@ public class KSPAction : Attribute { public KSPAction(string guiName) { } }
 public class UI_Toggle : Attribute { public string enabledText, disabledText; }
 public class UI_FloatRange : Attribute { public float minValue, maxValue, stepIncrement; public UI_Scene scene; }
 public class KSPActionParam { }
+public class UI_Control { public Action<BaseField, object> onFieldChanged; }
+public class BaseField { public UI_Control uiControlFlight = new UI_Control(); }
 
 public class PartModule : MonoBehaviour
 {
 	public Part part;
 	public Vessel vessel => part.vessel;
 	public readonly Dictionary<string, KSPEvent> Events;
+	public readonly Dictionary<string, BaseField> Fields;
 
 	public PartModule()
 	{
 		Events = GetType().GetMethods().Where(m => m.IsDefined(typeof(KSPEvent))).ToDictionary(m => m.Name, m => m.GetCustomAttribute<KSPEvent>());
+		Fields = GetType().GetFields().ToDictionary(f => f.Name, f => new BaseField());
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine: only the members that the part modules call.
+// Stand-in for Unity's UnityEngine: the members that the part modules call.
 using System;
 using System.Reflection;
 
@@ -15,6 +15,8 @@ namespace UnityEngine
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
 	}
+
+	public static class Time { public static float deltaTime = 1f / 60; }
 
 	public class Transform
 	{

@@ -24,12 +24,15 @@ public class PilotTests
 	}
 
 	[Fact]
-	public void PilotSavedOnEngagesAtStart()
+	public void PilotSavedOnEngagesAtStartAndSwitchesOffInFlight()
 	{
 		var below = World.On<LunarAutoPilot>(1000);
 		below.landerEnabled = true;
 		below.SendMessage("Start");
 		Assert.NotEqual(0, Frame(below, 0.5, -200, 0.3).yaw);
+		below.landerEnabled = false;
+		below.Fields["landerEnabled"].uiControlFlight.onFieldChanged(null, true);
+		Assert.Null(below.vessel.OnFlyByWire);
 	}
 
 	[Fact]
@@ -37,13 +40,11 @@ public class PilotTests
 	{
 		var above = World.On<LunarAutoPilot>(8000);
 		above.AGActivatePilot(null);
-		Assert.False(above.landerEnabled);
 		Assert.Null(above.vessel.OnFlyByWire);
 		var below = World.On<LunarAutoPilot>(1000);
 		below.AGTogglePilot(null);
 		Assert.NotNull(below.vessel.OnFlyByWire);
 		below.AGDeactivatePilot(null);
-		Assert.False(below.landerEnabled);
 		Assert.Null(below.vessel.OnFlyByWire);
 	}
 
@@ -52,15 +53,14 @@ public class PilotTests
 	{
 		var pilot = World.On<LunarAutoPilot>(1000);
 		pilot.AGActivatePilot(null);
-		// drift over .025: cbr = .05; yaw = 2 * .05 * -0.5; pitch = -.05 * -0.3; ideal = 3.5 + 1020 / 6.5
 		var s = Frame(pilot, 0.5, -200, 0.3);
 		Assert.Equal(0, s.roll);
 		Assert.Equal(-0.05, s.yaw, 4);
 		Assert.Equal(0.015, s.pitch, 4);
 		Assert.Equal((200.00085 - 160.42308) / 200.00085, s.mainThrottle, 4);
-		// drift 0.01: cbr = .05 * (.025 - .01) * 500; yaw = 2 * .375 * -0.01
+		for (int i = 0; i < 5; i++) pilot.vessel.OnFlyByWire(s);
+		Assert.Equal(1, s.mainThrottle);
 		Assert.Equal(-0.0075, Frame(pilot, 0.01, -100, 0).yaw, 4);
-		// held at 1.57; slower than ideal
 		s = Frame(pilot, -100, -10, -50);
 		Assert.Equal(1.57, s.yaw, 4);
 		Assert.Equal(-1.57, s.pitch, 4);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A module on a part of a vessel over a still, Mun-sized body.
 static class World
 {
 	public static T On<T>(double altitude) where T : PartModule, new()

@@ -13,6 +13,7 @@ namespace UBPPVacMoon
 
 		private void Start()
 		{
+			Fields["landerEnabled"].uiControlFlight.onFieldChanged = (f, o) => { landerEnabled = (bool)o; TogglePilot(); };
 			if(landerEnabled)
 			{
 				landerEnabled = false;
@@ -175,7 +176,7 @@ namespace UBPPVacMoon
 			//throttling
 			
 			s.mainThrottle += (current-ideal)/current;
-			s.mainThrottle = Mathf.Clamp(s.mainThrottle, 0f, 10000);
+			s.mainThrottle = Mathf.Clamp(s.mainThrottle, 0f, 1f);
 
 		}
 

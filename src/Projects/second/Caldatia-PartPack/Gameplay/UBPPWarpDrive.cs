@@ -19,6 +19,7 @@ namespace UBPPWarpDrive
 		{
 			warping = false;
 			warpable = false;
+			Fields["warping"].uiControlFlight.onFieldChanged = (f, o) => { warping = (bool)o; if (warping) DeactivateWarpDrive(); else ActivateWarpDrive(); };
 
 			//INIT
 			print("Warp Drive Hasn't Exploded.");
@@ -95,6 +96,7 @@ namespace UBPPWarpDrive
 			if (warping) {
 				warping = false;
 				warpable = false;
+				vessel.SetWorldVelocity(preWarpVelocity);
 			}
 			
 		} // end of deactivate
@@ -118,7 +120,7 @@ namespace UBPPWarpDrive
 			//CONSUME ENERGY
 			PartResourceList partResources = part.Resources;
 			PartResource resWarpEG = partResources.Get ("WarpEnergy");  
-			resWarpEG.amount -= ((warpEgPerSec / 60) * warpSpeed / 12000);
+			resWarpEG.amount -= ((warpEgPerSec * Time.deltaTime) * warpSpeed / 12000);
 
 			if (resWarpEG.amount < 0) {
 				resWarpEG.amount = 0;
