@@ -1,5 +1,5 @@
 // Does the game's part for the two modules.
-#:project ../src/Projects/second/Caldatia-PartPack/Caldatia-PartPack.csproj
+#:project ../src/Projects/Caldatia-PartPack/Caldatia-PartPack.csproj
 using System;
 using UBPPVacMoon;
 using UnityEngine;
