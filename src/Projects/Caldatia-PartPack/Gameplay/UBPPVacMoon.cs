@@ -54,7 +54,7 @@ namespace UBPPVacMoon
 				if(!landerEnabled)
 				{
 					landerEnabled = true;
-					vessel.OnFlyByWire += new FlightInputCallback (AutoPilot);
+					vessel.OnFlyByWire += AutoPilot;
 				}
 			}
 			RefreshPartWindow();
@@ -65,7 +65,7 @@ namespace UBPPVacMoon
 			if(landerEnabled)
 			{
 				landerEnabled = false;
-				vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+				vessel.OnFlyByWire -= AutoPilot;
 				RefreshPartWindow();
 			}
 		}
@@ -85,13 +85,13 @@ namespace UBPPVacMoon
 		
 		private void onPartDestroy()
 		{
-			vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+			vessel.OnFlyByWire -= AutoPilot;
 		}
 		
 		
 		private void onDisconnect()
 		{
-			vessel.OnFlyByWire -= new FlightInputCallback (AutoPilot);
+			vessel.OnFlyByWire -= AutoPilot;
 		}
 		
 		private void RefreshPartWindow()
@@ -134,8 +134,7 @@ namespace UBPPVacMoon
 			surgrav = FlightGlobals.getGeeForceAtPosition(position); //down.
 			nrmldir = vessel.transform.up;	//north/fwd
 			
-			gothisway = 1 * vessel.srf_velocity;
-			gothisway = -1*gothisway;
+			gothisway = -1 * vessel.srf_velocity;
 			
 			gothisway2 = vessel.transform.InverseTransformDirection(gothisway);
 			xr = gothisway2.x;
@@ -163,13 +162,13 @@ namespace UBPPVacMoon
 			
 			//set roll/pitch/yaw
 			s.roll = 0f;
-			s.yaw += (float)pitch*1f;
-			s.pitch += (float)roll*1f;
+			s.yaw += (float)pitch;
+			s.pitch += (float)roll;
 
 			s.yaw = Mathf.Clamp(s.yaw, -1.57f, 1.57f);
 			s.pitch = Mathf.Clamp(s.pitch, -1.57f, 1.57f);
 			
-			ideal = (float)(3.5f + ((atmAltitude + 20f)/6.5f));
+			ideal = 3.5f + ((atmAltitude + 20f)/6.5f);
 			
 			current = (float)vessel.srf_velocity.magnitude;
 			

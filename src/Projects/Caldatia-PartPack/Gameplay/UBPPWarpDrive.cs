@@ -86,7 +86,7 @@ namespace UBPPWarpDrive
 			{
 				warpable = true;
 				warping = true;
-				preWarpVelocity = 1 * vessel.obt_velocity;
+				preWarpVelocity = vessel.obt_velocity;
 			}
 		} // end of activate
 
@@ -108,10 +108,10 @@ namespace UBPPWarpDrive
 			
 			//CONVERT TO VECTORS
 			Target = vessel.vesselTransform.position;
-			Velocity = this.vessel.transform.up;
+			Velocity = vessel.transform.up;
 				
 			//MOVE TO WARP SPEED
-			Velocity = (Double) warpSpeed * Velocity;
+			Velocity = warpSpeed * Velocity;
 			
 			//FORCE VELOCITY FOR NOW
 			vessel.obt_velocity = Velocity; 
