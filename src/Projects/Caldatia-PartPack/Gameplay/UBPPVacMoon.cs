@@ -113,16 +113,16 @@ namespace UBPPVacMoon
 			Vector3d progradeVector; 
 			Vector3d arc; 
 			Vector3d normal;
-			float atmAltitude;
+			float heightFromTerrain;
 			Vector3d surgrav;
 			Vector3d nrmldir;
-			Vector3d gothisway;
-			Vector3d gothisway2;
-			Double xr; 
-			Double yr;
-			Double cbr; 
-			Double roll;
+			Vector3d retrograde;
+			Vector3d localRetrograde;
+			Double x; 
+			Double z;
+			Double gain; 
 			Double pitch;
+			Double yaw;
 			float ideal;
 			float current;
 			
@@ -130,45 +130,45 @@ namespace UBPPVacMoon
 			progradeVector = vessel.mainBody.getRFrmVel(position).normalized;
 			arc = (position - vessel.mainBody.position).normalized;	//arc but we'll just use it for normal since planet may not be centereed
 			normal = Vector3d.Cross(arc, progradeVector);			//forward pntd north vector; rocket on end of arm should point there.
-			atmAltitude = vessel.GetHeightFromTerrain();
+			heightFromTerrain = vessel.GetHeightFromTerrain();
 			surgrav = FlightGlobals.getGeeForceAtPosition(position); //down.
 			nrmldir = vessel.transform.up;	//north/fwd
 			
-			gothisway = -1 * vessel.srf_velocity;
+			retrograde = -1 * vessel.srf_velocity;
 			
-			gothisway2 = vessel.transform.InverseTransformDirection(gothisway);
-			xr = gothisway2.x;
-			yr = gothisway2.z;
+			localRetrograde = vessel.transform.InverseTransformDirection(retrograde);
+			x = localRetrograde.x;
+			z = localRetrograde.z;
 			
-			cbr = .05f * (.025f - Mathf.Sqrt((float)xr * (float)xr + (float)yr * (float)yr)) * 500d;
+			gain = .05f * (.025f - Mathf.Sqrt((float)x * (float)x + (float)z * (float)z)) * 500d;
 			
-			if(cbr<=0)
+			if(gain<=0)
 			{
-				cbr = .05f;
+				gain = .05f;
 			}
 			
-			pitch = cbr * (xr);
-			roll = -cbr * (yr);
+			yaw = gain * (x);
+			pitch = -gain * (z);
+			
+			if(yaw < .008)
+			{
+				yaw *= 2;
+			}
 			
 			if(pitch < .008)
 			{
 				pitch *= 2;
 			}
 			
-			if(roll < .008)
-			{
-				roll *= 2;
-			}
-			
 			//set roll/pitch/yaw
 			s.roll = 0f;
-			s.yaw += (float)pitch;
-			s.pitch += (float)roll;
+			s.yaw += (float)yaw;
+			s.pitch += (float)pitch;
 
 			s.yaw = Mathf.Clamp(s.yaw, -1.57f, 1.57f);
 			s.pitch = Mathf.Clamp(s.pitch, -1.57f, 1.57f);
 			
-			ideal = 3.5f + ((atmAltitude + 20f)/6.5f);
+			ideal = 3.5f + ((heightFromTerrain + 20f)/6.5f);
 			
 			current = (float)vessel.srf_velocity.magnitude;
 			
